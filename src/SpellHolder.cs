@@ -1,0 +1,39 @@
+using UnityEngine;
+
+
+public class SpellHolder : MonoBehaviour
+{
+	public Vector3 destination
+	{
+		get;
+		set;
+	}
+
+	public Spell spell
+	{
+		get;
+		set;
+	}
+
+	public float speed
+	{
+		get;
+		set;
+	}
+
+	public float duration
+	{
+		get;
+		set;
+	}
+
+	void Start()
+	{
+		if (duration > 0)
+			Destroy(gameObject, duration);
+	}
+
+	void OnTriggerEnter(Collider col)
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+using UnityEngine;
+public class StringList : ScriptableObject
+{
+	public List<string> content;
+}
