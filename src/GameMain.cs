@@ -18,5 +18,13 @@ public class GameMain : MonoBehaviour {
 	}
 	
 	void Start () {
+		// A saved player goes straight home; without one the player is created first.
+		WWData.PlayerUnitedData data = SaveGame.LoadObject(SaveGame.playerDataPath, typeof(WWData.PlayerUnitedData)) as WWData.PlayerUnitedData;
+		if (data != null) {
+			GO.Get<PlayerManager>().CreateLocalPlayer(data);
+			LoadingThread.LoadLevelSync(GameScene.kHome);
+		} else {
+			LoadingThread.LoadLevelSync(GameScene.kCreatePlayer);
+		}
 	}
 }

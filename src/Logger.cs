@@ -10,10 +10,12 @@ public class Logger {
 	 */
 	public static void Log(string log)
 	{
+		LogInternal(log, LogLevel.MESSAGE);
 	}
 	
 	public static void Log(string log,LogLevel level)
 	{
+		LogInternal(log, level);
 	}
 	
 	private static void LogInternal(string log,LogLevel level)

@@ -85,7 +85,7 @@ public class PlayerElements : MonoBehaviour
 	{
 		int spell_count = p.spells.Count + p.passiveSpells.Count;
 
-		for (int i = 0; i < (kElementsCount.Length - 1); i++)
+		for (int i = 0; i < (kElementsCount.GetLength(0) - 1); i++)
 		{
 			if (spell_count >= kElementsCount[i, 0] &&
 				spell_count < kElementsCount[i + 1, 0])

@@ -21,6 +21,16 @@ public class Spell
 		None
 	}
 
+	// monster kinds; AliensXOX monsters use the human-like monster prefab
+	public enum Race
+	{
+		Beast,
+		Elemental,
+		Undead,
+		Dragon,
+		AliensXOX
+	}
+
 	public int id;
 	public string name = String.Empty;
 	public string nameKey = String.Empty;

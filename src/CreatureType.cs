@@ -1,0 +1,6 @@
+// Who a creature is in battle: the local or a remote player, or a monster.
+public enum CreatureType
+{
+	PLAYER,
+	MONSTER,
+}

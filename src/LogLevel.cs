@@ -1,0 +1,7 @@
+// Severity for Logger.Log.
+public enum LogLevel
+{
+	MESSAGE,
+	WARNNING,
+	ERROR,
+}

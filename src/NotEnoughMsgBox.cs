@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Tells what the player lacks: the icon (a toggle state named iconType) and the amount.
+/// </summary>
+public class NotEnoughMsgBox : CommonMsgBox
+{
+	public string iconType;
+	public int count;
+	public UIStateToggleBtn icon;
+	public SpriteText countLabel;
+
+	// GlobalUI sets iconType and count right after Instantiate, before Start.
+	void Start()
+	{
+		icon.SetToggleState(iconType);
+		countLabel.Text = count.ToString();
+	}
+}

@@ -1,0 +1,6 @@
+// What a store product delivers.
+public enum ProductType
+{
+	Crystal,
+	Gold,
+}
