@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string kInitial = "Initial";
 	// EZ GUI layers: scene controls, and modal screens with their own camera

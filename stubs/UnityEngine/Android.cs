@@ -14,6 +14,8 @@ namespace UnityEngine
 			m_Class = className;
 			if (!(this is AndroidJavaClass)) Console.WriteLine("[device] new " + className + "(" + Args(args) + ")");
 		}
+		// a result object handed back by a call
+		internal AndroidJavaObject(string className) { m_Class = className; }
 
 		public void Call(string methodName, params object[] args) { Answer(methodName, args, typeof(void)); }
 		public T Call<T>(string methodName, params object[] args) { return (T)Answer(methodName, args, typeof(T)); }
@@ -41,6 +43,6 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className) { }
+		public AndroidJavaClass(string className) : base(className, null) { }
 	}
 }
