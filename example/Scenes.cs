@@ -60,16 +60,16 @@ public static partial class Scenes
 		ui.commonMsgBoxWithoutClose = MsgBox<CommonMsgBoxWithoutClose>("CommonMsgBoxWithoutClose", false);
 		ui.purchaseConfirmMsgBox = MsgBox<PurchaseConfirmMsgBox>("PurchaseConfirmMsgBox");
 		PurchaseConfirmMsgBox purchase = ui.purchaseConfirmMsgBox.GetComponent<PurchaseConfirmMsgBox>();
-		purchase.currencyIcon = Add<UIStateToggleBtn>(ui.purchaseConfirmMsgBox, "CurrencyIcon");
+		purchase.currencyIcon = Icon(ui.purchaseConfirmMsgBox, "CurrencyIcon", "GOLD", "CRYSTAL");
 		purchase.countLabel = Add<SpriteText>(ui.purchaseConfirmMsgBox, "Count");
 		ui.notEnoughMsgBox = MsgBox<NotEnoughMsgBox>("NotEnoughMsgBox");
 		NotEnoughMsgBox notEnough = ui.notEnoughMsgBox.GetComponent<NotEnoughMsgBox>();
-		notEnough.icon = Add<UIStateToggleBtn>(ui.notEnoughMsgBox, "Icon");
+		notEnough.icon = Icon(ui.notEnoughMsgBox, "Icon", "Gold", "Crystal", "Energy", "Stamina");
 		notEnough.countLabel = Add<SpriteText>(ui.notEnoughMsgBox, "Count");
 		ui.commonMsgBox2 = MsgBox2<CommonMsgBox2>("CommonMsgBox2");
 		ui.notEnoughMsgBox2 = MsgBox2<NotEnoughMsgBox2>("NotEnoughMsgBox2");
 		NotEnoughMsgBox2 notEnough2 = ui.notEnoughMsgBox2.GetComponent<NotEnoughMsgBox2>();
-		notEnough2.icon = Add<UIStateToggleBtn>(ui.notEnoughMsgBox2, "Icon");
+		notEnough2.icon = Icon(ui.notEnoughMsgBox2, "Icon", "Gold", "Crystal", "Energy", "Stamina");
 		notEnough2.countLabel = Add<SpriteText>(ui.notEnoughMsgBox2, "Count");
 		ui.rewardMsgBox = MsgBox<RewardMsgBox>("RewardMsgBox");
 		RewardMsgBox reward = ui.rewardMsgBox.GetComponent<RewardMsgBox>();
@@ -77,7 +77,7 @@ public static partial class Scenes
 		reward.rewardCounts = new SpriteText[3];
 		for (int i = 0; i < 3; i++)
 		{
-			reward.rewardIcons[i] = Add<UIStateToggleBtn>(ui.rewardMsgBox, "RewardIcon" + i);
+			reward.rewardIcons[i] = Icon(ui.rewardMsgBox, "RewardIcon" + i, "Gold", "Crystal", "Exp");
 			reward.rewardCounts[i] = Add<SpriteText>(ui.rewardMsgBox, "RewardCount" + i);
 		}
 		ui.helpMsgBox = MsgBox<CommonMsgBox>("HelpMsgBox");
@@ -203,6 +203,16 @@ public static partial class Scenes
 		T ui = p.AddComponent<T>();
 		ui.uiCamera = Add<Camera>(p, "Camera");
 		return ui;
+	}
+
+	/// <summary>
+	/// An icon: a toggle whose states are the icon's pictures.
+	/// </summary>
+	public static UIStateToggleBtn Icon(GameObject parent, string name, params string[] states)
+	{
+		UIStateToggleBtn icon = Add<UIStateToggleBtn>(parent, name);
+		icon.states = states;
+		return icon;
 	}
 
 	static LocalLabel Label(GameObject parent, string name)

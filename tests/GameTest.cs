@@ -31,6 +31,30 @@ public abstract class GameTest : IDisposable
 		Host.RunFrames(3);
 	}
 
+	/// <summary>
+	/// Boots and creates the default player on the create-player screen, as a new player does.
+	/// </summary>
+	protected Player BootWithPlayer()
+	{
+		Boot();
+		CreatePlayerUI ui = Find<CreatePlayerUI>();
+		Tap(ui.maleButton);
+		Tap(ui.confirmButton);
+		return playerMgr.localPlayer;
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, as a network answer or a delay needs.
+	/// </summary>
+	protected static void RunUntil(Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds / Host.frameTime && !done(); i++)
+		{
+			Host.Frame();
+		}
+		Assert.True(done(), "timed out");
+	}
+
 	protected static void Tap(IUIObject control)
 	{
 		Assert.True(UIManager.instance.Tap(control), "the tap did not reach " + control);
