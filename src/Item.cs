@@ -38,13 +38,11 @@ public class Item
 	}
 
 	public int id;
-	public string name = String.Empty;
 	public Slot slot;
 	// Resources paths of the male and female materials
 	public string material = String.Empty;
 	public string materialFemale = String.Empty;
 	public Currency currency = Currency.GOLD;
-	public int price;
 	// gem sockets a new copy of the item gets
 	public int gemSlots;
 	public List<ItemEffect> effects = new List<ItemEffect>();
