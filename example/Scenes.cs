@@ -21,6 +21,8 @@ public static partial class Scenes
 		Host.RegisterScene(GameScene.kCreatePlayer, BuildCreatePlayer);
 		Host.RegisterScene(GameScene.kHome, BuildHome);
 		Host.RegisterScene(GameScene.kPrologue, delegate { SceneCamera("Prologue"); });
+		Host.RegisterScene(GameScene.kBattleScene, BuildBattleScene);
+		Host.RegisterScene(GameScene.kMirrorWorld, BuildMirrorWorld);
 		Application.LoadLevel(kInitial);
 		Host.Frame();
 	}

@@ -615,11 +615,13 @@ public class Creature : MonoBehaviour
 		}
 		if(effect.unit == SpellEffect.Unit.Turn)
 		{
-			// Here armorBonus is always added, even when TakeTurnEffect only refreshes an existing
-			// effect, while expiry removes only one amount per effect.
-			taker.armorBonus += effect.value1;
-			taker.TakeTurnEffect(new TurnEffect(TurnEffect.Type.ARMOR, (int)effect.value3, true, taker, playerSpell,
-			                                 "amount", effect.value1));
+			// As with Armor, the amount is added only for a new effect: a recast refreshes its turns,
+			// and expiry removes the one amount.
+			if(taker.TakeTurnEffect(new TurnEffect(TurnEffect.Type.ARMOR, (int)effect.value3, true, taker, playerSpell,
+			                                 "amount", effect.value1)))
+			{
+				taker.armorBonus += effect.value1;
+			}
 		}
 	}
 	

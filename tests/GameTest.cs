@@ -66,5 +66,10 @@ public abstract class GameTest : IDisposable
 		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
 	}
 
+	protected static WWData.PlayerUnitedData Saved()
+	{
+		return SaveGame.LoadObject(SaveGame.playerDataPath, typeof(WWData.PlayerUnitedData)) as WWData.PlayerUnitedData;
+	}
+
 	protected static PlayerManager playerMgr { get { return GO.Get<PlayerManager>(); } }
 }

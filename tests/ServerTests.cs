@@ -74,7 +74,7 @@ public class ServerTests : GameTest
 		string mc = Register("Merlin");
 		Assert.Equal(mc, p.magicCode);
 		Assert.Equal("Merlin", p.nickName);
-		Assert.Equal(mc, (SaveGame.LoadObject(SaveGame.playerDataPath, typeof(PlayerUnitedData)) as PlayerUnitedData).magicCode);
+		Assert.Equal(mc, Saved().magicCode);
 
 		PlayerUnitedData found = null;
 		PlayerNetwork.QueryPlayer(mc, false, mc, delegate(PlayerUnitedData d, int err) { found = d; });
@@ -122,7 +122,7 @@ public class ServerTests : GameTest
 		GameUpdate.UpateToServer(delegate(bool ok, int wpRank, int err) { rank = wpRank; });
 		RunUntil(() => rank != 0);
 		Assert.Equal(2, p.wpRank);
-		Assert.Equal(2, (SaveGame.LoadObject(SaveGame.playerDataPath, typeof(PlayerUnitedData)) as PlayerUnitedData).wpRank);
+		Assert.Equal(2, Saved().wpRank);
 	}
 
 	[Fact]

@@ -39,7 +39,7 @@ public class StartTests : GameTest
 		Assert.Equal(GameScene.kPrologue, Application.loadedLevelName);
 		AssertDefaultPlayer(playerMgr.localPlayer);
 
-		PlayerUnitedData saved = SaveGame.LoadObject(SaveGame.playerDataPath, typeof(PlayerUnitedData)) as PlayerUnitedData;
+		PlayerUnitedData saved = Saved();
 		Assert.Equal(PlayerGender.FEMALE, saved.gender);
 		Assert.Equal(new List<int> { 100, 0, 200, 0, 300, 0 }, saved.spells);
 		Assert.Equal(7, saved.currentPet);

@@ -29,6 +29,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// as when the player quits: every object is disabled and destroyed, so what it registered goes too
+			foreach (GameObject g in Loop.s_Objects.ToArray()) if (g.transform.m_Parent == null) Loop.DestroyNow(g);
 			foreach (GameObject g in Loop.s_Objects) { g.m_Destroyed = true; foreach (Component c in g.m_Components) c.m_Destroyed = true; }
 			Loop.s_Objects.Clear();
 			Loop.s_Destroys.Clear();
