@@ -102,6 +102,7 @@ public static partial class Scenes
 		return p;
 	}
 
+	// a friend's face, hair and hat, drawn by one renderer
 	static FriendsPortrait Portrait(GameObject parent, string name)
 	{
 		FriendsPortrait portrait = Add<FriendsPortrait>(parent, name);

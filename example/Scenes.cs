@@ -23,6 +23,8 @@ public static partial class Scenes
 		Host.RegisterScene(GameScene.kPrologue, delegate { SceneCamera("Prologue"); });
 		Host.RegisterScene(GameScene.kBattleScene, BuildBattleScene);
 		Host.RegisterScene(GameScene.kMirrorWorld, BuildMirrorWorld);
+		Host.RegisterScene(GameScene.kFriend, BuildFriends);
+		Host.RegisterScene(GameScene.kPurchase, BuildPurchase);
 		Application.LoadLevel(kInitial);
 		Host.Frame();
 	}

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The home scene's screen. Gives the daily reward (PlayerDefault.kHuntChanceDailyReward hunt
-/// chances) once a calendar day, on entering home and on resuming there.
+/// The home scene's screen. Starts the home music, and gives the daily reward
+/// (PlayerDefault.kHuntChanceDailyReward hunt chances) once a calendar day, on entering home and
+/// on resuming there.
 /// </summary>
 public class Home : MonoBehaviour
 {
@@ -30,6 +31,8 @@ public class Home : MonoBehaviour
 
 	void Start()
 	{
+		// the home music, as CreatePlayerUI starts the title music on its screen
+		GameEventMgr.Fire(GameEventType.PLAY_BGM);
 		CheckDailyRewards();
 	}
 
