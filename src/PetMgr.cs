@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// The pets the player owns, by monster id, kept across runs. Owned pets add their damage
@@ -37,27 +36,13 @@ public static class PetMgr
 	// Pet ids for the server's pet_list, comma separated, e.g. "7,12".
 	public static string BuildString()
 	{
-		StringBuilder buf = new StringBuilder();
-		foreach (int id in ms_Pets)
-		{
-			if (buf.Length > 0)
-			{
-				buf.Append(',');
-			}
-			buf.Append(id);
-		}
-		return buf.ToString();
+		return string.Join(",", ms_Pets);
 	}
 
 	// Sum of the owned pets' petBonus for spells of element.
 	public static float GetPetBonus(Spell.Element element)
 	{
 		MonsterDatabase db = GO.Get<MonsterDatabase>();
-		if (db == null)
-		{
-			return 0f;
-		}
-
 		float bonus = 0f;
 		foreach (int id in ms_Pets)
 		{
