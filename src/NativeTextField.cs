@@ -48,7 +48,7 @@ public class NativeTextField : MonoBehaviour
 	void CreateControl()
 	{
 		m_Name = ++m_IntGenerator;
-		editTextClass.CallStatic("createEditText", m_Name, 0, 0, 200, 50);
+		editTextClass.CallStatic("createEditText", m_Name, (int)m_Rect.x, (int)m_Rect.y, (int)m_Rect.width, (int)m_Rect.height);
 		m_Created = true;
 	}
 	

@@ -112,8 +112,7 @@ public class PlayerManager : MonoBehaviour
 			var energy_minutes = total_seconds / kEnergyRegenInterval;
 			if (energy_minutes > 0)
 			{
-				// SetEnergy receives the raw sum, so any cap is up to Player.
-				localPlayer.SetEnergy(localPlayer.energy + energy_minutes);
+				localPlayer.SetEnergy(Mathf.Min(localPlayer.energy + energy_minutes, kMaxEnergy));
 				PersonalInfoMgr.lastRegenEnergyTime = Utility.GetCurrentFileTime();
 
 				SavePlayerData();
@@ -134,7 +133,7 @@ public class PlayerManager : MonoBehaviour
 			var regenRounds = total_seconds / kStaminaRegenInterval;
 			if (regenRounds > 0)
 			{
-				localPlayer.SetStamina(localPlayer.stamina + regenRounds);
+				localPlayer.SetStamina(Mathf.Min(localPlayer.stamina + regenRounds, kMaxStamina));
 				PersonalInfoMgr.lastRegenStaminaTime = Utility.GetCurrentFileTime();
 
 				SavePlayerData();
@@ -207,9 +206,8 @@ public class PlayerManager : MonoBehaviour
 
 		if (player.specialItemCounts.Count < SpecialItem.totalCount)
 		{
-			// Pads older saves up to the current item count. The <= adds one slot more than
-			// totalCount.
-			for (int i = player.specialItemCounts.Count; i <= SpecialItem.totalCount; i++)
+			// Pads older saves up to the current item count.
+			for (int i = player.specialItemCounts.Count; i < SpecialItem.totalCount; i++)
 			{
 				player.specialItemCounts.Add(0);
 			}

@@ -154,6 +154,11 @@ public class BattleTests : GameTest
 		// the battle deals both rows; its end counts the win and clears up
 		battleMgr.playerElements.ReloadNextElements();
 		battleMgr.aiElements.ReloadNextElements();
+		// the opponent's row, with no icons, consumes a chain of its own
+		PlayerSpell first = enemy.spells[0];
+		battleMgr.aiElements.currentElements.Insert(0, new PlayerElements.Element { spell = first });
+		battleMgr.aiElements.currentElements.Insert(0, new PlayerElements.Element { spell = first });
+		Assert.True(battleMgr.aiElements.ConsumeElement(first.spell).chain >= 2);
 		EndBattle(true);
 		Assert.Empty(battleMgr.playerElements.currentElements);
 		Assert.Empty(battleMgr.aiElements.currentElements);

@@ -349,6 +349,14 @@ public class RuleTests : GameTest
 		Assert.Equal(1, AudioListener.volume);
 		Assert.Equal(PlayerManager.kMaxEnergy - 7, p.energy);
 		Assert.Equal(PlayerManager.kMaxStamina, p.stamina);
+
+		// a long absence fills up to the maximum and no further
+		playerMgr.ChangeStamina(-1);
+		PersonalInfoMgr.lastRegenEnergyTime = DateTime.Now.AddSeconds(-3000).ToFileTime();
+		PersonalInfoMgr.lastRegenStaminaTime = DateTime.Now.AddHours(-8).ToFileTime();
+		Host.RunSeconds(1.1f);
+		Assert.Equal(PlayerManager.kMaxEnergy, p.energy);
+		Assert.Equal(PlayerManager.kMaxStamina, p.stamina);
 		Assert.Empty(Host.errors);
 	}
 }

@@ -49,6 +49,13 @@ public class StartTests : GameTest
 		Boot();
 		Assert.Equal(GameScene.kHome, Application.loadedLevelName);
 		AssertDefaultPlayer(playerMgr.localPlayer);
+
+		// an older save with fewer item types is padded up to the current count
+		saved.specialItemCounts = new List<int> { 4, 1 };
+		SaveGame.SaveObject(saved, SaveGame.playerDataPath);
+		Host.Reset();
+		Boot();
+		Assert.Equal(new List<int> { 4, 1, 0, 0, 0 }, playerMgr.localPlayer.specialItemCounts);
 		Assert.Empty(Host.errors);
 	}
 

@@ -371,6 +371,8 @@ public class WidgetTests : GameTest
 		Assert.Equal(Host.language, Device.systemLanguage);
 		NativeTextField field = Widget("Field").AddComponent<NativeTextField>();
 		field.rightBottom = Scenes.Node(field.gameObject, "RightBottom").transform;
+		field.transform.position = new Vector3(-100, 50, 0);
+		field.rightBottom.position = new Vector3(140, -10, 0);
 		SysFontLabel font = Widget("SysFont").AddComponent<SysFontLabel>();
 		font.gameObject.AddComponent<MeshRenderer>();
 		font.text = "Hi";
@@ -380,7 +382,7 @@ public class WidgetTests : GameTest
 		inputField.textLabel = Scenes.Add<TextMesh>(input, "Text");
 		Host.Frame();
 
-		Assert.Equal(1, Logged("AndroidEditText.createEditText(1,"));
+		Assert.Equal(1, Logged("AndroidEditText.createEditText(1, 380, 270, 240, 60)"));
 		Host.TypeText("Merlin");
 		Assert.Equal("Merlin", field.text);
 		UnityEngine.Object.Destroy(field.gameObject);

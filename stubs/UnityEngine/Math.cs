@@ -110,6 +110,7 @@ namespace UnityEngine
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
 	}
 
 	public static class Random
