@@ -99,6 +99,8 @@ public static partial class Scenes
 		Wire<UIButton>(ui, p);
 		ui.avatarPortrait = Portrait(p, "AvatarPortrait");
 		ui.enemyPortrait = Portrait(p, "EnemyPortrait");
+		// closed, it moves down off the screen
+		Tween(p, "Move_Out", iTweenEvent.TweenType.MoveTo, new Vector3(0, -Screen.height, 0), 0);
 		return p;
 	}
 

@@ -23,8 +23,8 @@ public static partial class Scenes
 	{
 		GameObject p = Host.Prefab("Purchase");
 		Purchase purchase = p.AddComponent<Purchase>();
-		purchase.purchaseSuccess = MsgBox<CommonMsgBox>("PurchaseSuccess");
-		purchase.purchaseFailed = MsgBox<CommonMsgBox>("PurchaseFailed");
+		purchase.purchaseSuccess = Keyed(MsgBox<CommonMsgBox>("PurchaseSuccess"), "LOC_MSG_PURCHASE_SUCCESS", "LOC_MSG_OK");
+		purchase.purchaseFailed = Keyed(MsgBox<CommonMsgBox>("PurchaseFailed"), "LOC_MSG_PURCHASE_FAILED", "LOC_MSG_OK");
 		Load(p);
 		SceneCamera(GameScene.kPurchase);
 	}

@@ -76,6 +76,10 @@ public static partial class Scenes
 		notEnough2.icon = Icon(ui.notEnoughMsgBox2, "Icon", "Gold", "Crystal", "Energy", "Stamina");
 		notEnough2.countLabel = Add<SpriteText>(ui.notEnoughMsgBox2, "Count");
 		ui.rewardMsgBox = MsgBox<RewardMsgBox>("RewardMsgBox");
+		// it opens scaled up from nothing, at once (Move_In) or after a delay (Move_In_Delay)
+		ui.rewardMsgBox.transform.localScale = Vector3.zero;
+		Tween(ui.rewardMsgBox, "Move_In", iTweenEvent.TweenType.ScaleTo, Vector3.one, 0);
+		Tween(ui.rewardMsgBox, "Move_In_Delay", iTweenEvent.TweenType.ScaleTo, Vector3.one, 1);
 		RewardMsgBox reward = ui.rewardMsgBox.GetComponent<RewardMsgBox>();
 		reward.rewardIcons = new UIStateToggleBtn[3];
 		reward.rewardCounts = new SpriteText[3];
@@ -84,7 +88,7 @@ public static partial class Scenes
 			reward.rewardIcons[i] = Icon(ui.rewardMsgBox, "RewardIcon" + i, "Gold", "Crystal", "Exp");
 			reward.rewardCounts[i] = Add<SpriteText>(ui.rewardMsgBox, "RewardCount" + i);
 		}
-		ui.helpMsgBox = MsgBox<CommonMsgBox>("HelpMsgBox");
+		ui.helpMsgBox = Keyed(MsgBox<CommonMsgBox>("HelpMsgBox"), null, "LOC_MSG_OK");
 
 		Load(p);
 		SceneCamera(kInitial);
@@ -236,6 +240,30 @@ public static partial class Scenes
 			box.closeButton = Add<UIButton>(p, "Close");
 		}
 		return p;
+	}
+
+	/// <summary>
+	/// A box opened without Show: its labels carry their keys, as the inspector sets them.
+	/// </summary>
+	static GameObject Keyed(GameObject p, string message, string ok)
+	{
+		CommonMsgBox box = p.GetComponent<CommonMsgBox>();
+		box.messageLabel.stringKey = message;
+		box.okLabel.stringKey = ok;
+		return p;
+	}
+
+	/// <summary>
+	/// A tween event the code fires by name: a scale or local position reached in half a second.
+	/// </summary>
+	static void Tween(GameObject p, string name, iTweenEvent.TweenType type, Vector3 target, float delay)
+	{
+		iTweenEvent e = p.AddComponent<iTweenEvent>();
+		e.tweenName = name;
+		e.type = type;
+		e.target = target;
+		e.time = 0.5f;
+		e.delay = delay;
 	}
 
 	static GameObject MsgBox2<T>(string name) where T : CommonMsgBox2

@@ -129,11 +129,21 @@ public class BattleTests : GameTest
 		// the opponent MirrorWorld matched, parented under the duel screen as its figure
 		Player enemy = playerMgr.CreatePlayer(new PlayerUnitedData { nickName = "Rival", level = 3, currentPet = 1,
 			wizardPoint = 250, victoryBattleCount = 3, totalBattleCount = 4, gender = PlayerGender.MALE });
-		BattleVSUI ui = Scenes.Load(Scenes.BattleVSPrefab()).GetComponent<BattleVSUI>();
-		ui.enemy = enemy;
-		ui.returnScene = GameScene.kMirrorWorld;
-		enemy.transform.parent = ui.transform;
-		Host.Frame();
+		BattleVSUI ui = null;
+		void Open()
+		{
+			ui = Scenes.Load(Scenes.BattleVSPrefab()).GetComponent<BattleVSUI>();
+			ui.enemy = enemy;
+			ui.returnScene = GameScene.kMirrorWorld;
+			enemy.transform.parent = ui.transform;
+			Host.Frame();
+		}
+		// closed, the screen moves off; the next match opens a new one
+		Open();
+		Tap(ui.closeButton);
+		Host.RunSeconds(1);
+		Assert.Equal(-Screen.height, ui.transform.localPosition.y);
+		Open();
 		Assert.Equal("0%", ui.avatarWinning.Text);
 		Assert.Equal("120", ui.avatarHp.Text);
 		Assert.Equal("Rival", ui.enemyName.text);

@@ -71,6 +71,7 @@ public class DialogTests : GameTest
 		globalUI.ShowHelpMsgBox("LOC_MSG_CHANGE_SPOT");
 		CommonMsgBox help = Opened<CommonMsgBox>();
 		Assert.Equal("Leave this spot?", help.messageLabel.labelControl.Text);
+		Assert.Equal("OK", help.okLabel.labelControl.Text);
 		Tap(help.okButton);
 		Assert.Null(Find<CommonMsgBox>());
 		Assert.True(UIManager.instance.Tap(male));
@@ -167,7 +168,8 @@ public class DialogTests : GameTest
 		Host.RunFrames(2);
 		Assert.False(UIManager.instance.inputLocked);
 		CommonMsgBox box = Find<CommonMsgBox>();
-		Assert.Equal("PurchaseFailed(Clone)", box.name);
+		Assert.Equal("The purchase did not go through.", box.messageLabel.labelControl.Text);
+		Assert.Equal("OK", box.okLabel.labelControl.Text);
 		Assert.Equal(0, p.crystal);
 		Tap(box.okButton);
 
@@ -175,7 +177,7 @@ public class DialogTests : GameTest
 		purchase.Buy(crystals);
 		Host.RunFrames(2);
 		Assert.Equal(60, p.crystal);
-		Assert.Equal("PurchaseSuccess(Clone)", Find<CommonMsgBox>().name);
+		Assert.Equal("Thank you! Your purchase has arrived.", Find<CommonMsgBox>().messageLabel.labelControl.Text);
 		Tap(Find<CommonMsgBox>().okButton);
 
 		CmBillingAndroid.Instance.AnswerNextPaid();

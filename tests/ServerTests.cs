@@ -14,7 +14,7 @@ public class ServerTests : GameTest
 {
 	GameServerHost m_Server;
 
-	void StartServer(string gifts = null)
+	void StartServer(string gifts = null, int minVersion = 0)
 	{
 		string file = null;
 		if (gifts != null)
@@ -22,7 +22,7 @@ public class ServerTests : GameTest
 			file = Path.Combine(m_SaveDir, "gifts.json");
 			File.WriteAllText(file, gifts);
 		}
-		m_Server = GameServerHost.Start(0, file);
+		m_Server = GameServerHost.Start(0, file, minVersion);
 		Environment.SetEnvironmentVariable("http_proxy", m_Server.url);
 	}
 
@@ -255,11 +255,18 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void NeedUpdateOpensBoxThatCannotBeClosed()
+	public void ResumeOnAnOlderVersionOpensNeedUpdateBoxThatCannotBeClosed()
 	{
+		StartServer();
 		BootWithPlayer();
-		GlobalUI.ShowNetworkError(PlayerNetwork.ERR_CLIENT_NEED_UPDATE);
-		Host.Frame();
+		Register("Merlin");
+		// the server now asks for a newer client; a resume past the update interval meets it
+		m_Server.Dispose();
+		StartServer(minVersion: GameInfo.kClientVersion + 1);
+		PersonalInfoMgr.lastUpdateTime = Utility.GetCurrentTime().AddSeconds(-PlayerDefault.kUpdateToServerInterval).ToFileTime();
+		Host.Pause(true);
+		Host.Pause(false);
+		RunUntil(() => Find<CommonMsgBoxWithoutClose>() != null);
 		CommonMsgBoxWithoutClose box = Find<CommonMsgBoxWithoutClose>();
 		Assert.Equal("LOC_MSG_VERSION_LOW", box.messageLabel.stringKey);
 		Assert.True(GameUpdate.updatePromt);

@@ -20,10 +20,11 @@ public sealed class GameServerHost : IDisposable
 		m_App = app;
 	}
 
-	// Starts listening on 127.0.0.1:port (0 picks a free port, see port); giftsFile seeds every new player's gifts.
-	public static GameServerHost Start(int port = 0, string giftsFile = null)
+	// Starts listening on 127.0.0.1:port (0 picks a free port, see port); giftsFile seeds every new player's gifts;
+	// a request from a client version below minVersion is answered ERR_CLIENT_NEED_UPDATE.
+	public static GameServerHost Start(int port = 0, string giftsFile = null, int minVersion = 0)
 	{
-		GameStore store = new GameStore(giftsFile);
+		GameStore store = new GameStore(giftsFile, minVersion);
 		WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
 		builder.Logging.ClearProviders();
 		builder.WebHost.UseUrls("http://127.0.0.1:" + port);

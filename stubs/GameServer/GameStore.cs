@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -34,11 +33,14 @@ internal sealed class GameStore
 	readonly Dictionary<string, Player> m_Players = new Dictionary<string, Player>();
 	readonly List<JsonObject> m_SeedGifts = new List<JsonObject>();
 	readonly Random m_Random = new Random();
+	readonly int m_MinVersion;
 	long m_NextGiftId = 1;
 
 	// giftsFile: a JSON array of {"type":1..3,"count":N,"create_date":"..."(optional)}; every new player gets each.
-	public GameStore(string giftsFile)
+	// minVersion: a request from an older client version is answered ERR_CLIENT_NEED_UPDATE and nothing else.
+	public GameStore(string giftsFile, int minVersion)
 	{
+		m_MinVersion = minVersion;
 		if (giftsFile == null) return;
 		foreach (JsonNode g in JsonNode.Parse(File.ReadAllText(giftsFile)).AsArray())
 		{
@@ -62,15 +64,17 @@ internal sealed class GameStore
 		{
 		}
 		JsonNode result = null;
-		if (q != null)
+		int error = PlayerNetwork.ERR_UNKOWN;
+		if (q != null && Num(q["version"]) < m_MinVersion)
+		{
+			error = PlayerNetwork.ERR_CLIENT_NEED_UPDATE;
+		}
+		else if (q != null)
 		{
 			lock (m_Players) result = Dispatch(q);
+			if (result != null) error = PlayerNetwork.ERR_NONE;
 		}
-		JsonObject answer = new JsonObject { ["error"] = result == null ? PlayerNetwork.ERR_UNKOWN : PlayerNetwork.ERR_NONE, ["result"] = result };
-		string json = answer.ToJsonString();
-		// Pad with spaces to whole DES blocks, so the game's zero-padded decrypt leaves no NULs behind.
-		json += new string(' ', (8 - Encoding.UTF8.GetByteCount(json) % 8) % 8);
-		return WWEncrypt.Encrypt(json);
+		return WWEncrypt.Encrypt(new JsonObject { ["error"] = error, ["result"] = result }.ToJsonString());
 	}
 
 	// The result of a handled request, or null for ERR_UNKOWN.

@@ -9,14 +9,16 @@ namespace MiniJSON
 {
 	public static class Json
 	{
-		// Bad or empty text gives null.
+		// Reads the first value and lets what follows it be (such as a cipher's NUL padding); bad or
+		// empty text gives null.
 		public static object Deserialize(string json)
 		{
 			if (string.IsNullOrEmpty(json))
 				return null;
 			try
 			{
-				using (JsonDocument doc = JsonDocument.Parse(json))
+				Utf8JsonReader reader = new Utf8JsonReader(System.Text.Encoding.UTF8.GetBytes(json), new JsonReaderOptions { AllowMultipleValues = true });
+				using (JsonDocument doc = JsonDocument.ParseValue(ref reader))
 					return ToObject(doc.RootElement);
 			}
 			catch (JsonException)
