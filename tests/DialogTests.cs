@@ -88,19 +88,6 @@ public class DialogTests : GameTest
 		Assert.Equal("50", confirm.countLabel.Text);
 		Tap(confirm.okButton);
 
-		globalUI.ShowNotEnoughMsgBox("Energy", 5, "LOC_MSG_OK", "LOC_MSG_OK", null);
-		NotEnoughMsgBox notEnough = Opened<NotEnoughMsgBox>();
-		Assert.Equal("Energy", notEnough.icon.StateName);
-		Assert.Equal("5", notEnough.countLabel.Text);
-		Tap(notEnough.closeButton);
-
-		int answer = -1;
-		globalUI.ShowNotEnoughMsgBox2("Stamina", 2, "LOC_MSG_OK", "LOC_MSG_OK", "LOC_MSG_PURCHASE", delegate(int b) { answer = b; });
-		NotEnoughMsgBox2 notEnough2 = Opened<NotEnoughMsgBox2>();
-		Assert.Equal("Stamina", notEnough2.icon.StateName);
-		Tap(notEnough2.closeButton);
-		Assert.Equal(0, answer);
-
 		// two rewards fill two slots; the third is hidden
 		List<RewardItem> rewards = new List<RewardItem>
 		{

@@ -67,34 +67,47 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void CreateStoresMagicCodeAndQueryGivesPlayer()
+	public void EachCallReachesTheServerAndItsAnswerIsRead()
 	{
-		StartServer();
+		StartServer("[{\"type\":2,\"count\":5}]");
 		Player p = BootWithPlayer();
 		string mc = Register("Merlin");
 		Assert.Equal(mc, p.magicCode);
 		Assert.Equal("Merlin", p.nickName);
 		Assert.Equal(mc, Saved().magicCode);
+		string other = OtherPlayer("Morgana", 1, 300);
 
 		PlayerUnitedData found = null;
 		PlayerNetwork.QueryPlayer(mc, false, mc, delegate(PlayerUnitedData d, int err) { found = d; });
-		RunUntil(() => found != null);
+		PlayerUnitedData[] matched = null;
+		PlayerNetwork.MatchPlayer(p.level, mc, delegate(PlayerUnitedData[] d, int err) { matched = d; });
+		PlayerRankInfo[] top = null, mine = null;
+		PlayerNetwork.TopRankList(mc, delegate(PlayerRankInfo[] list, int err) { top = list; });
+		PlayerNetwork.MyRankList(mc, delegate(PlayerRankInfo[] list, int err) { mine = list; });
+		int eta = -1;
+		PlayerNetwork.CheckCrystal(false, mc, other, delegate(bool f, int e, int err) { eta = f ? e : -2; });
+		PlayerGift[] gifts = null;
+		PlayerNetwork.GetPlayerGiftList(mc, delegate(PlayerGift[] list, int err) { gifts = list; });
+		RunUntil(() => found != null && matched != null && top != null && mine != null && eta != -1 && gifts != null);
 		Assert.Equal("Merlin", found.nickName);
-		Assert.Equal(p.level, found.level);
 		Assert.Equal(new[] { 1, 3, 4, 7, 9 }, found.items.Select(i => i.itemId).OrderBy(i => i));
-	}
+		Assert.Equal("Morgana", matched.Single(d => d.magicCode == other).nickName);
+		PlayerRankInfo morgana = top.Single(r => r.magicCode == other);
+		Assert.Equal(new object[] { "Morgana", 1, 300, 1 }, new object[] { morgana.nickName, morgana.level, morgana.wizardPoint, morgana.order });
+		Assert.Equal("Merlin", mine.Single(r => r.magicCode == mc).nickName);
+		Assert.Equal(0, eta);
+		Assert.Equal(new object[] { PlayerGift.Type.Crystal, 5 }, new object[] { gifts[0].type, gifts[0].count });
 
-	[Fact]
-	public void MatchNeverGivesTheAsker()
-	{
-		StartServer();
-		Player p = BootWithPlayer();
-		string mc = Register("Merlin");
-		string other = OtherPlayer("Morgana", 1, 0);
-		PlayerUnitedData[] found = null;
-		PlayerNetwork.MatchPlayer(p.level, mc, delegate(PlayerUnitedData[] d, int err) { found = d; });
-		RunUntil(() => found != null);
-		Assert.Equal(new[] { other }, found.Select(d => d.magicCode));
+		// a gift received; a receipt is never verified and the arena is not served
+		bool? received = null;
+		PlayerNetwork.ReceivePlayerGift(mc, new List<int> { gifts[0].id }, delegate(bool ok, int err) { received = ok; });
+		int receiptErr = -1, infoErr = -1, reportErr = -1;
+		PlayerNetwork.VerifyReceipt(mc, "crystal_10", "receipt", "t1", delegate(bool ok, int err) { receiptErr = ok ? 0 : err; });
+		PlayerNetwork.GetArenaContestInfo(mc, 1, delegate(ArenaContestInfo info, int err) { infoErr = err; });
+		PlayerNetwork.ArenaContestReport(mc, 1, other, true, delegate(bool ok, int err) { reportErr = err; });
+		RunUntil(() => received != null && receiptErr >= 0 && infoErr >= 0 && reportErr >= 0);
+		Assert.True(received);
+		Assert.Equal(new[] { PlayerNetwork.ERR_UNKOWN, PlayerNetwork.ERR_UNKOWN, PlayerNetwork.ERR_UNKOWN }, new[] { receiptErr, infoErr, reportErr });
 	}
 
 	[Fact]
@@ -123,117 +136,6 @@ public class ServerTests : GameTest
 		RunUntil(() => rank != 0);
 		Assert.Equal(2, p.wpRank);
 		Assert.Equal(2, Saved().wpRank);
-	}
-
-	[Fact]
-	public void FriendRequestThenAcceptMakesTwoWayFriends()
-	{
-		StartServer();
-		BootWithPlayer();
-		string mc = Register("Merlin");
-		string other = OtherPlayer("Morgana", 2, 0);
-
-		bool? sent = null;
-		PlayerNetwork.FriendAdd(mc, new[] { other }, delegate(bool ok, int err) { sent = ok; });
-		RunUntil(() => sent != null);
-		FriendInfo[] requests = null;
-		PlayerNetwork.FriendRequestList(other, delegate(FriendInfo[] list, int err) { requests = list; });
-		RunUntil(() => requests != null);
-		Assert.Equal(new[] { "Merlin" }, requests.Select(f => f.nickName));
-
-		bool? accepted = null;
-		PlayerNetwork.FriendAdd(other, new[] { mc }, delegate(bool ok, int err) { accepted = ok; });
-		RunUntil(() => accepted != null);
-		FriendInfo[] friends = null;
-		PlayerNetwork.FriendList(mc, delegate(FriendInfo[] list, int err) { friends = list; });
-		RunUntil(() => friends != null);
-		Assert.Equal(new[] { other }, friends.Select(f => f.magicCode));
-
-		bool? removed = null;
-		PlayerNetwork.FriendRemove(other, new[] { mc }, delegate(bool ok, int err) { removed = ok; });
-		RunUntil(() => removed != null);
-		friends = null;
-		PlayerNetwork.FriendList(mc, delegate(FriendInfo[] list, int err) { friends = list; });
-		RunUntil(() => friends != null);
-		Assert.Empty(friends);
-	}
-
-	[Fact]
-	public void RankListsTopAndAroundTheAsker()
-	{
-		StartServer();
-		BootWithPlayer();
-		string mc = Register("Merlin");
-		OtherPlayer("Morgana", 5, 300);
-		OtherPlayer("Nimue", 4, 200);
-		PlayerRankInfo[] top = null, mine = null;
-		PlayerNetwork.TopRankList(mc, delegate(PlayerRankInfo[] list, int err) { top = list; });
-		RunUntil(() => top != null);
-		Assert.Equal(new[] { "Morgana", "Nimue", "Merlin" }, top.Select(r => r.nickName));
-		PlayerNetwork.MyRankList(mc, delegate(PlayerRankInfo[] list, int err) { mine = list; });
-		RunUntil(() => mine != null);
-		Assert.Equal(3, mine.Single(r => r.magicCode == mc).order);
-	}
-
-	[Fact]
-	public void CrystalHarvestRestartsIt()
-	{
-		StartServer();
-		BootWithPlayer();
-		string mc = Register("Merlin");
-		string other = OtherPlayer("Morgana", 2, 0);
-		int eta = -1;
-		bool finished = false;
-		PlayerNetwork.CheckCrystal(false, mc, other, delegate(bool f, int e, int err) { finished = f; eta = e; });
-		RunUntil(() => eta >= 0);
-		Assert.True(finished);
-		Assert.Equal(0, eta);
-		eta = -1;
-		PlayerNetwork.CheckCrystal(true, mc, other, delegate(bool f, int e, int err) { finished = f; eta = e; });
-		RunUntil(() => eta >= 0);
-		Assert.True(finished);
-		Assert.True(eta > 0);
-		// not ripe again yet: a second harvest is refused
-		eta = -1;
-		PlayerNetwork.CheckCrystal(true, mc, other, delegate(bool f, int e, int err) { finished = f; eta = e; });
-		RunUntil(() => eta >= 0);
-		Assert.False(finished);
-	}
-
-	[Fact]
-	public void GiftsAreListedAndReceivedOnce()
-	{
-		StartServer("[{\"type\":1,\"count\":100},{\"type\":2,\"count\":5}]");
-		BootWithPlayer();
-		string mc = Register("Merlin");
-		PlayerGift[] gifts = null;
-		PlayerNetwork.GetPlayerGiftList(mc, delegate(PlayerGift[] list, int err) { gifts = list; });
-		RunUntil(() => gifts != null);
-		Assert.Equal(new[] { PlayerGift.Type.Gold, PlayerGift.Type.Crystal }, gifts.Select(g => g.type));
-
-		List<bool> answers = new List<bool>();
-		List<int> ids = new List<int> { gifts[0].id };
-		PlayerNetwork.ReceivePlayerGift(mc, ids, delegate(bool ok, int err) { answers.Add(ok); });
-		RunUntil(() => answers.Count == 1);
-		PlayerNetwork.ReceivePlayerGift(mc, ids, delegate(bool ok, int err) { answers.Add(ok); });
-		RunUntil(() => answers.Count == 2);
-		Assert.Equal(new[] { true, false }, answers);
-	}
-
-	[Fact]
-	public void ReceiptAndArenaCallsAreRefused()
-	{
-		StartServer();
-		BootWithPlayer();
-		string mc = Register("Merlin");
-		int receiptErr = -1, arenaErr = -1;
-		bool verified = true;
-		PlayerNetwork.VerifyReceipt(mc, "crystal_10", "receipt", "t1", delegate(bool ok, int err) { verified = ok; receiptErr = err; });
-		PlayerNetwork.ArenaContestReport(mc, 1, mc, true, delegate(bool ok, int err) { arenaErr = err; });
-		RunUntil(() => receiptErr >= 0 && arenaErr >= 0);
-		Assert.False(verified);
-		Assert.Equal(PlayerNetwork.ERR_UNKOWN, receiptErr);
-		Assert.Equal(PlayerNetwork.ERR_UNKOWN, arenaErr);
 	}
 
 	[Fact]

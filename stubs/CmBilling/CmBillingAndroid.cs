@@ -54,7 +54,7 @@ public class CmBillingAndroid
 			Destroy(gameObject);
 			GameObject target = GameObject.Find(objectName);
 			if (target != null)
-				target.SendMessage(method, result);
+				target.SendMessage(method, result, SendMessageOptions.RequireReceiver);
 			else
 				Debug.LogWarning("CmBilling: no object " + objectName + " for " + method);
 		}

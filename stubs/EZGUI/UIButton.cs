@@ -3,11 +3,9 @@ using UnityEngine;
 
 public class UIButton : AutoSpriteControlBase
 {
-	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
+	public enum CONTROL_STATE { NORMAL, DISABLED }
 
 	[SerializeField] CONTROL_STATE m_State = CONTROL_STATE.NORMAL;
-
-	public CONTROL_STATE controlState { get { return m_State; } }
 
 	public void SetControlState(CONTROL_STATE s)
 	{

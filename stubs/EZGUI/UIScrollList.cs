@@ -1,10 +1,9 @@
-// Stands in for EZ GUI's UIScrollList: items are parented under the list and stacked downwards.
+// Stands in for EZ GUI's UIScrollList: items are parented under the list and stacked downwards, a unit apart.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIScrollList : MonoBehaviour
 {
-	public float itemSpacing = 1f;
 	List<GameObject> m_Items = new List<GameObject>();
 
 	public void AddItem(GameObject item)
@@ -12,7 +11,7 @@ public class UIScrollList : MonoBehaviour
 		m_Items.RemoveAll(i => i == null);
 		int index = m_Items.Count;
 		item.transform.parent = transform;
-		item.transform.localPosition = new Vector3(0, -index * itemSpacing, 0);
+		item.transform.localPosition = new Vector3(0, -index, 0);
 		m_Items.Add(item);
 	}
 }

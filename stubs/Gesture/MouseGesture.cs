@@ -18,7 +18,6 @@ namespace Welmeren.Lab.Gesture
 	{
 		public string Present;
 		public float Fiability;
-		public object Tag;
 	}
 
 	public class MouseGesture
@@ -32,7 +31,7 @@ namespace Welmeren.Lab.Gesture
 		const float kMinStep = 20f;
 		const string kDirs = "69874123"; // counter-clockwise from right, by 45 degrees
 
-		class Entry { public string present, move; public object tag; }
+		class Entry { public string present, move; }
 
 		List<Entry> m_Gestures = new List<Entry>();
 		System.Text.StringBuilder m_Track = new System.Text.StringBuilder();
@@ -47,7 +46,7 @@ namespace Welmeren.Lab.Gesture
 
 		public void AddGesture(string present, string move, object tag)
 		{
-			m_Gestures.Add(new Entry { present = present, move = move, tag = tag });
+			m_Gestures.Add(new Entry { present = present, move = move });
 		}
 
 		public void StartCapture(int x, int y)
@@ -97,7 +96,7 @@ namespace Welmeren.Lab.Gesture
 			if (best != null)
 			{
 				if (GestureMatchEvent != null)
-					GestureMatchEvent(new MouseGestureEventArgs { Present = best.present, Fiability = bestDist, Tag = best.tag });
+					GestureMatchEvent(new MouseGestureEventArgs { Present = best.present, Fiability = bestDist });
 			}
 			else if (GestureNoMatchEvent != null)
 				GestureNoMatchEvent();

@@ -80,9 +80,6 @@ namespace MiniJSON
 			case bool b:
 				w.WriteBooleanValue(b);
 				break;
-			case char c:
-				w.WriteStringValue(c.ToString());
-				break;
 			case IDictionary d:
 				w.WriteStartObject();
 				foreach (DictionaryEntry kv in d)
@@ -103,12 +100,6 @@ namespace MiniJSON
 				break;
 			case double db:
 				w.WriteNumberValue(db);
-				break;
-			case decimal m:
-				w.WriteNumberValue(m);
-				break;
-			case ulong ul:
-				w.WriteNumberValue(ul);
 				break;
 			case System.Enum en:
 				w.WriteNumberValue(System.Convert.ToInt64(en));

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		// the device's edit text / keyboard contents (Host.TypeText)
 		internal static string s_EditText = "";
@@ -21,16 +21,14 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) { return (T)Answer(methodName, args, typeof(T)); }
 		public void CallStatic(string methodName, params object[] args) { Answer(methodName, args, typeof(void)); }
 		public T CallStatic<T>(string methodName, params object[] args) { return (T)Answer(methodName, args, typeof(T)); }
-		public T Get<T>(string fieldName) { return (T)Answer(fieldName, new object[0], typeof(T)); }
 		public T GetStatic<T>(string fieldName) { return (T)Answer(fieldName, new object[0], typeof(T)); }
-		public void Dispose() { }
 
 		object Answer(string method, object[] args, Type t)
 		{
 			switch (method)
 			{
 				case "getLanguage": return Host.language;
-				case "textOfEditText": case "getText": return s_EditText;
+				case "textOfEditText": return s_EditText;
 				case "createEditText": s_EditText = ""; break;
 			}
 			Console.WriteLine("[device] " + m_Class + "." + method + "(" + Args(args) + ")");

@@ -11,18 +11,16 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		internal static string s_LoadedLevelName = "";
-		internal static int s_LoadedLevel;
 
 		// the level loads at the end of the frame
 		public static void LoadLevel(string name) { Loop.s_LevelToLoad = name; }
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
-		public static int loadedLevel { get { return s_LoadedLevel; } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(Host.persistentDataPath); return Host.persistentDataPath; } }
 		public static NetworkReachability internetReachability { get { return Host.internetReachability; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
@@ -68,7 +66,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum TouchScreenKeyboardType { Default }
 
 	// the device keyboard: its text is what the host types (Host.TypeText)
 	public class TouchScreenKeyboard

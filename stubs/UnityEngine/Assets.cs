@@ -47,7 +47,6 @@ namespace UnityEngine
 		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text { get { return new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return m_Bytes; } }
 	}
 
 	public class ScriptableObject : Object
@@ -69,7 +68,7 @@ namespace UnityEngine
 		public int GetNativeTextureID() { return m_Id; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { Alpha8 }
 
 	public class Texture2D : Texture
 	{
@@ -80,11 +79,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Texture mainTexture;
 		public Color color = Color.white;
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+		public Material(Shader shader) { name = shader != null ? shader.name : ""; }
 	}
 
 	public class Renderer : Component
@@ -98,7 +96,6 @@ namespace UnityEngine
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
 		}
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -139,7 +136,7 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
-		public float time, speed = 1, weight;
+		public float time;
 		public bool enabled;
 		public float length { get { return clip != null ? clip.length : 0; } }
 	}
@@ -180,9 +177,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
-		public RequireComponent(Type t, Type t2, Type t3) { m_Type0 = t; m_Type1 = t2; m_Type2 = t3; }
+		internal Type m_Type;
+		public RequireComponent(Type t) { m_Type = t; }
 	}
 }

@@ -15,20 +15,15 @@ namespace UnityEngine
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public T GetComponent<T>() where T : class { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
 		public T[] GetComponents<T>() where T : class { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string m) { m_GameObject.SendMessage(m); }
-		public void SendMessage(string m, object v) { m_GameObject.SendMessage(m, v); }
 		public void SendMessage(string m, SendMessageOptions o) { m_GameObject.SendMessage(m, o); }
-		public void SendMessage(string m, object v, SendMessageOptions o) { m_GameObject.SendMessage(m, v, o); }
 	}
 
 	public class Behaviour : Component

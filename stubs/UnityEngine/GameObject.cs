@@ -9,15 +9,9 @@ namespace UnityEngine
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true, m_Asset, m_Keep;
 		internal int m_Layer;
-		internal string m_Tag = "Untagged";
 		readonly Transform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -29,14 +23,13 @@ namespace UnityEngine
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
-		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy { get { return m_ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		// in the scene (not an asset, not destroyed)
 		internal bool live { get { return !m_Destroyed && !transform.root.gameObject.m_Asset; } }
 
-		public void SetActive(bool value)
+		void SetActive(bool value)
 		{
 			if (m_ActiveSelf == value) return;
 			bool was = activeInHierarchy;
@@ -62,8 +55,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
+				if (GetComponent(r.m_Type) == null) AddComponent(r.m_Type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
@@ -94,8 +86,6 @@ namespace UnityEngine
 			if (deep) foreach (Transform t in g.transform.m_Children.ToArray()) Collect(t.gameObject, type, true, inactive, l);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -103,7 +93,7 @@ namespace UnityEngine
 			foreach (Component c in m_Components.ToArray())
 				if (c is MonoBehaviour && !c.m_Destroyed) got |= Loop.Call(c, methodName, value);
 			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("No component of '" + name + "' takes the message " + methodName);
 		}
 
 		public static GameObject Find(string name)

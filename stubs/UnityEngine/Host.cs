@@ -42,7 +42,6 @@ namespace UnityEngine
 			Time.Advance(-1);
 			Input.Clear();
 			Application.s_LoadedLevelName = "";
-			Application.s_LoadedLevel = 0;
 			AudioListener.volume = 1;
 			Resources.s_Loaded.Clear();
 			PlayerPrefs.s_Path = null;
@@ -75,7 +74,7 @@ namespace UnityEngine
 		{
 			GameObject g = GameObject.Find(objectName);
 			if (g == null) Debug.LogError("SendNative: no object '" + objectName + "'");
-			else g.SendMessage(method, arg);
+			else g.SendMessage(method, arg, SendMessageOptions.RequireReceiver);
 		}
 		// what the user types into the device's edit text
 		public static void TypeText(string text) { AndroidJavaObject.s_EditText = text ?? ""; }

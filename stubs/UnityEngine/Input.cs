@@ -4,13 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Escape = 27, Menu = 319 }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
+	public enum KeyCode { Escape }
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 
@@ -58,7 +57,6 @@ namespace UnityEngine
 	{
 		internal bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger;
 		internal virtual bool Hit(Ray r, out float d) { d = 0; return false; }
 	}
 
@@ -90,16 +88,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, -1); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, -1); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)
+		public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
 		{
 			hit = new RaycastHit();
 			float best = distance;
 			foreach (Object o in Loop.LiveObjects(typeof(Collider)))
 			{
 				var c = (Collider)o;
-				if (c.m_Enabled && (layerMask & 1 << c.gameObject.layer) != 0 && c.Hit(ray, out float d) && d <= best)
+				if (c.m_Enabled && c.Hit(ray, out float d) && d <= best)
 				{
 					best = d;
 					hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
@@ -111,10 +107,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-		public float orthographicSize = 320, depth;
-		public int cullingMask = -1;
-
 		public static Camera main
 		{
 			get
@@ -124,7 +116,7 @@ namespace UnityEngine
 				{
 					var c = (Camera)o;
 					if (!c.m_Enabled) continue;
-					if (c.gameObject.tag == "MainCamera" || c.name == "Main Camera" || c.name == "MainCamera") return c;
+					if (c.name == "Main Camera" || c.name == "MainCamera") return c;
 					first ??= c;
 				}
 				return first;

@@ -40,7 +40,7 @@ namespace UnityEngine
 		internal static object Invoke(Component c, string name, object arg)
 		{
 			MethodInfo m = Find(c.GetType(), name);
-			if (m == null) { Debug.LogError("Trying to call method " + c.GetType().Name + "." + name + " which does not exist."); return null; }
+			if (m == null) { Debug.LogError("No method " + name + " on " + c.GetType().Name + " to call"); return null; }
 			try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			catch (ArgumentException e) { Debug.LogException(e); }
@@ -99,7 +99,7 @@ namespace UnityEngine
 			}
 			else if (o is Component c)
 			{
-				if (c is Transform) { Debug.LogError("Can't destroy Transform component of '" + c.name + "'."); return; }
+				if (c is Transform) { Debug.LogError("Destroy on the Transform of '" + c.name + "': a transform goes only with its object"); return; }
 				bool on = c.m_GameObject.live && c.m_GameObject.activeInHierarchy && c.m_Awoken;
 				if (on && c is MonoBehaviour mb && mb.m_Enabled) Call(c, "OnDisable", null);
 				if (on && c is MonoBehaviour) Call(c, "OnDestroy", null);
@@ -147,7 +147,7 @@ namespace UnityEngine
 			if (e == null) { co.done = true; return co; }
 			if (!owner.m_GameObject.activeInHierarchy || owner.m_Destroyed)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("StartCoroutine on '" + owner.name + "': the object is inactive or destroyed, so the routine does not run");
 				co.done = true;
 				return co;
 			}
@@ -242,11 +242,10 @@ namespace UnityEngine
 			foreach (GameObject g in s_Objects.ToArray())
 				if (g.live && g.transform.m_Parent == null && !g.m_Keep) DestroyNow(g);
 			Application.s_LoadedLevelName = level;
-			int index = Host.s_SceneOrder.IndexOf(level);
-			Application.s_LoadedLevel = Math.Max(index, 0);
+			int index = Math.Max(Host.s_SceneOrder.IndexOf(level), 0);
 			if (Host.s_Scenes.TryGetValue(level, out Action build)) build();
 			else Debug.LogWarning("Level '" + level + "' has no scene builder");
-			Broadcast("OnLevelWasLoaded", Application.s_LoadedLevel);
+			Broadcast("OnLevelWasLoaded", index);
 		}
 	}
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
@@ -31,7 +30,6 @@ namespace UnityEngine
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public void Normalize() { this = normalized; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -46,27 +44,15 @@ namespace UnityEngine
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
 		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
 
-		// Unity's critically damped spring (Game Programming Gems 4)
+		// Eases current toward target as a critically damped spring that settles in about smoothTime:
+		// the spring's exact motion over this frame's deltaTime, with velocity carried between calls.
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref velocity, smoothTime, Mathf.Infinity, Time.deltaTime);
+			float omega = 2f / Mathf.Max(0.0001f, smoothTime), dt = Time.deltaTime, decay = Mathf.Exp(-omega * dt);
+			Vector3 offset = current - target, drift = velocity + offset * omega;
+			velocity = (velocity - drift * (omega * dt)) * decay;
+			return target + (offset + drift * dt) * decay;
 		}
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, xd = omega * deltaTime;
-			float exp = 1f / (1f + xd + 0.48f * xd * xd + 0.235f * xd * xd * xd);
-			Vector3 change = current - target, orig = target;
-			float maxChange = maxSpeed * smoothTime;
-			if (change.magnitude > maxChange) change = change.normalized * maxChange;
-			target = current - change;
-			Vector3 temp = (velocity + change * omega) * deltaTime;
-			velocity = (velocity - temp * omega) * exp;
-			Vector3 output = target + (change + temp) * exp;
-			if (Vector3.Dot(orig - current, output - orig) > 0) { output = orig; velocity = (output - orig) / deltaTime; }
-			return output;
-		}
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 	}
 
 	public struct Quaternion
@@ -85,14 +71,12 @@ namespace UnityEngine
 	public struct Rect
 	{
 		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
 	public struct Color
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 	}
 
@@ -108,6 +92,7 @@ namespace UnityEngine
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Exp(float f) { return (float)Math.Exp(f); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }

@@ -46,7 +46,7 @@ namespace UnityEngine
 
 		public static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
-			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (original == null) throw new ArgumentException("Instantiate was given no object");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			if (src == null)
 			{
@@ -73,7 +73,6 @@ namespace UnityEngine
 			var go = new GameObject(src.name, true);
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			go.m_Layer = src.m_Layer;
-			go.m_Tag = src.m_Tag;
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;
 			map[st] = t;

@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	public class WWW : IDisposable
@@ -26,8 +25,7 @@ namespace UnityEngine
 		volatile bool m_Done;
 		string m_Error, m_Text = "";
 
-		public WWW(string url) : this(url, null) { }
-		// a POST (form-urlencoded) with a form, else a GET; started at once
+		// a POST of the form (form-urlencoded), started at once
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
@@ -37,8 +35,7 @@ namespace UnityEngine
 			{
 				try
 				{
-					HttpResponseMessage r = form == null ? await client.GetAsync(url, m_Cancel.Token)
-						: await client.PostAsync(url, new FormUrlEncodedContent(form.m_Fields), m_Cancel.Token);
+					HttpResponseMessage r = await client.PostAsync(url, new FormUrlEncodedContent(form.m_Fields), m_Cancel.Token);
 					m_Text = System.Text.Encoding.UTF8.GetString(await r.Content.ReadAsByteArrayAsync());
 					if (!r.IsSuccessStatusCode) m_Error = (int)r.StatusCode + " " + r.ReasonPhrase;
 				}
