@@ -51,6 +51,9 @@ public class WizardPoint
 
 	public static int GetRewardPoint (Player player, Player opponent, bool win)
 	{
+		if (!win) {
+			return kLosePlayerReward;
+		}
 		if (player.wizardPoint >= opponent.wizardPoint) {
 			return kWinLowWPPlayerReward;
 		} else {

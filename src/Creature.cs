@@ -434,7 +434,7 @@ public class Creature : MonoBehaviour
 	{
 		// find effects by type
 		// update effect
-		int count = m_TurnEffects.RemoveAll(e => { return e.playerSpell.spell.id == effect.playerSpell.spell.id; });
+		int count = m_TurnEffects.RemoveAll(e => { return e.playerSpell.spell.id == effect.playerSpell.spell.id && e.type == effect.type; });
 
 		// add new effect
 		m_TurnEffects.Add(effect);
@@ -591,7 +591,7 @@ public class Creature : MonoBehaviour
 		}
 		if(effect.unit == SpellEffect.Unit.Turn)
 		{
-			// Armor is added only when no effect of this spell was active; a recast replaces the
+			// Armor is added only when no armor effect of this spell was active; a recast replaces the
 			// old effect and resets its turns without stacking armorBonus again.
 			if(TakeTurnEffect(new TurnEffect(TurnEffect.Type.ARMOR, (int)effect.value3, true, taker, playerSpell,
 			                                 "amount", effect.value1)))

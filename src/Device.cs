@@ -49,7 +49,6 @@ public class Device
 
 	public static void OpenAppInMarket()
 	{
-		AndroidJavaClass cls = new AndroidJavaClass("com.quatanex.unity.UnityPlayerActivity");
-		cls.CallStatic("quit");
+		Application.OpenURL(GameInfo.kAppStoreUrl);
 	}
 }

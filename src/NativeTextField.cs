@@ -29,6 +29,11 @@ public class NativeTextField : MonoBehaviour
 		CreateControl();
 	}
 	
+	void OnEnable()
+	{
+		if (!m_Created && m_Name != 0) CreateControl();
+	}
+
 	void OnDisable()
 	{
 		if (m_Created)	DestroyControl();

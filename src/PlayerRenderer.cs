@@ -65,6 +65,7 @@ public class PlayerRenderer : MonoBehaviour
         m_DefaultMaterials = m_CharacterRenderer.materials;
         m_CurrentMaterials = new List<Material>(m_DefaultMaterials);
 
+        m_EffectFx.Clear();
         m_EffectFx.Add(m_Character.transform.Find("Character/CharacterTotal/FX_EquipCystalItem1"));
         m_EffectFx.Add(m_Character.transform.Find("Character/CharacterTotal/FX_EquipCystalItem2"));
         m_EffectFx.Add(m_Character.transform.Find("Character/CharacterTotal/FX_EquipCystalItem3"));

@@ -36,7 +36,7 @@ public class SoundManager : MonoBehaviour {
 			clip = mapBGM;
 		}
 		
-		if(m_Audio.clip == null || m_Audio.clip.name != clip.name){
+		if(m_Audio.clip == null || clip == null || m_Audio.clip.name != clip.name){
 			m_Audio.clip = clip;
 			m_Audio.Play();
 		}

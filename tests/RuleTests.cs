@@ -118,6 +118,15 @@ public class RuleTests : GameTest
 		m.TurnEnd();
 		m.TurnStart();
 		Assert.Equal(0, m.armorBonus);
+
+		// a spell with a burn and an armor over turns keeps both: the burn ticks, the armor expires
+		m.TakeSpell(p, m, Spell(global::Spell.Element.Special, Fx(SpellEffect.Type.Damage, 10, SpellEffect.Unit.Turn, 1), Fx(SpellEffect.Type.Armor, 3, SpellEffect.Unit.Turn, 1)), 0);
+		float health = m.health;
+		m.TurnStart();
+		Assert.True(m.health < health);
+		m.TurnEnd();
+		m.TurnStart();
+		Assert.Equal(0, m.armorBonus);
 	}
 
 	[Fact]
@@ -316,6 +325,7 @@ public class RuleTests : GameTest
 		Assert.Equal(WizardPoint.kWinLowWPPlayerReward, WizardPoint.GetRewardPoint(a, b, true));
 		// 20 + the root of the 100 points between
 		Assert.Equal(30, WizardPoint.GetRewardPoint(b, a, true));
+		Assert.Equal(WizardPoint.kLosePlayerReward, WizardPoint.GetRewardPoint(b, a, false));
 
 		PlayerTemplate tmpl = GO.Get<PlayerTemplate>();
 		Assert.Equal(PlayerTemplate.kMaxLevel, tmpl.templates.Length);

@@ -173,7 +173,13 @@ public class ServerTests : GameTest
 		Assert.Equal("LOC_MSG_VERSION_LOW", box.messageLabel.stringKey);
 		Assert.True(GameUpdate.updatePromt);
 		Assert.False(GameUpdate.IsNeedUpdate());
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
 		Tap(box.okButton);
+		Console.SetOut(console);
 		Assert.NotNull(Find<CommonMsgBoxWithoutClose>());
+		// the download button opens the game's store page
+		Assert.Contains("Application.OpenURL(" + GameInfo.kAppStoreUrl + ")", log.ToString());
 	}
 }

@@ -116,6 +116,10 @@ public class WidgetTests : GameTest
 		Load(GameScene.kHome);
 		Assert.True(sound.audio.isPlaying);
 		Assert.Equal(0f, AudioListener.volume);
+		// a scene with no music of its own stops the last one
+		Load(GameScene.kPrologue);
+		GameEventMgr.Fire(GameEventType.PLAY_BGM);
+		Assert.False(sound.audio.isPlaying);
 	}
 
 	[Fact]
@@ -361,6 +365,11 @@ public class WidgetTests : GameTest
 		p.playerRenderer.RenderWeapon(wand, staff);
 		Assert.False(wand.enabled);
 		Assert.Equal("Staff_Crystal", staff.material.name);
+
+		// built again, the new figure shows its own effects
+		p.CreateRenderer();
+		figure = p.GetComponentInChildren<MeshRenderer>();
+		Assert.All(Enumerable.Range(1, 3), i => Assert.True(figure.transform.Find("FX_EquipCystalItem" + i).gameObject.activeSelf));
 	}
 
 	[Fact]
@@ -385,9 +394,14 @@ public class WidgetTests : GameTest
 		Assert.Equal(1, Logged("AndroidEditText.createEditText(1, 380, 270, 240, 60)"));
 		Host.TypeText("Merlin");
 		Assert.Equal("Merlin", field.text);
+		// hidden and shown again, the field is made anew
+		field.gameObject.active = false;
+		field.gameObject.active = true;
+		Assert.Equal(1, Logged("AndroidEditText.createEditText(2, 380, 270, 240, 60)"));
 		UnityEngine.Object.Destroy(field.gameObject);
 		Host.Frame();
 		Assert.Equal(1, Logged("AndroidEditText.destroyEditText(1)"));
+		Assert.Equal(1, Logged("AndroidEditText.destroyEditText(2)"));
 
 		Assert.Equal(1, Logged("renderTextToTexture(Hi, 256, 256"));
 		font.Hide(true);

@@ -26,6 +26,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string unityVersion { get { return "4.6.9f1"; } }
 		public static int targetFrameRate = -1;
+		// the device opens the address in its browser or store app
+		public static void OpenURL(string url) { Console.WriteLine("[device] Application.OpenURL(" + url + ")"); }
 	}
 
 	public static class PlayerPrefs
