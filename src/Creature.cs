@@ -15,17 +15,17 @@ public class Creature : MonoBehaviour
 			STUN,
 		}
 
-		public TurnEffect(Type ty, int tn, bool os, Creature ctr, PlayerSpell s, params object[] args)
+		public TurnEffect(Type type, int turn, bool oneShot, Creature caster, PlayerSpell playerSpell, params object[] args)
 		{
 			// args holds key/value pairs in order, e.g. "amount", 5f; an odd count would lose the
 			// last key.
 			Dbg.Assert(args.Length % 2 == 0, string.Empty);
 
-			type = ty;
-			turn = tn;
-			oneShot = os;
-			caster = ctr;
-			playerSpell = s;
+			this.type = type;
+			this.turn = turn;
+			this.oneShot = oneShot;
+			this.caster = caster;
+			this.playerSpell = playerSpell;
 			apply = false;
 			data = new Hashtable ();
 
@@ -320,22 +320,21 @@ public class Creature : MonoBehaviour
 	public void AddSpell(Spell spell, int level, float damageFactor = 1f)
 	{
 		// find spell
-		List<PlayerSpell> tt = spell.passive ? passiveSpells : spells;
+		List<PlayerSpell> owned = spell.passive ? passiveSpells : spells;
 		// Only the first match is used, and a known spell keeps its old damageFactor; only its
 		// level changes.
-		var ss = tt.FindAll(s => s.spell.id == spell.id);
+		var matches = owned.FindAll(s => s.spell.id == spell.id);
 
 		// update
-		if(ss.Count > 0)
+		if(matches.Count > 0)
 		{
 			// it exist already
-			PlayerSpell s = ss[0];
-			s.level = level;
+			matches[0].level = level;
 		}
 		else
 		{
 			// add it new
-			tt.Add(new PlayerSpell{
+			owned.Add(new PlayerSpell{
 				 spell = spell, level = level, damageFactor = damageFactor
 			});
 		}
@@ -385,17 +384,17 @@ public class Creature : MonoBehaviour
 		else
 		{
 			// active spells
-			var ss = spells.FindAll(ps => { return ps.spell.id == s.id; });
-			if(ss.Count > 0)
+			var matches = spells.FindAll(ps => { return ps.spell.id == s.id; });
+			if(matches.Count > 0)
 			{
-				return ss[0];
+				return matches[0];
 			}
 
 			// passive spell
-			ss = passiveSpells.FindAll(ps => { return ps.spell.id == s.id; });
-			if(ss.Count > 0)
+			matches = passiveSpells.FindAll(ps => { return ps.spell.id == s.id; });
+			if(matches.Count > 0)
 			{
-				return ss[0];
+				return matches[0];
 			}
 
 			return null;
@@ -547,7 +546,7 @@ public class Creature : MonoBehaviour
 		
 		float gemDamage = CalculateGemDamage(caster, playerSpell);
 		
-		bool real = (effect.type == SpellEffect.Type.RealDamage ? true : false);
+		bool real = effect.type == SpellEffect.Type.RealDamage;
 
 		// Percent damage scales the target's own healthTotal, not the caster's; min and max are
 		// equal here, so the roll has no spread. Value damage adds caster.damage to value1 (min)
@@ -787,19 +786,19 @@ public class Creature : MonoBehaviour
 		}
 		
 		// whether critital damage
-		bool crticalDamage = Utility.ProbabilityTest (crc);
+		bool criticalHit = Utility.ProbabilityTest (crc);
 		
-		if(crticalDamage)
+		if(criticalHit)
 		{
 			// Example: 7 damage with criticalDamage 1.5 gives ceil(10.5) = 11.
-			dmg = Mathf.CeilToInt((float)dmg * crcDamage);
+			dmg = Mathf.CeilToInt(dmg * crcDamage);
 		}
 		
 		health -= dmg;
-		GameEventMgr.Fire(GameEventType.HUD_DAMAGE, "amount", dmg, "critical", crticalDamage, "player", type == CreatureType.PLAYER);
+		GameEventMgr.Fire(GameEventType.HUD_DAMAGE, "amount", dmg, "critical", criticalHit, "player", type == CreatureType.PLAYER);
 
 		Logger.Log(string.Format("{0} take damage:{1}({2}-{3}:{4}) critical:{5} crcDmg:{6} real:{7} dmgReduce:{8}", 
-		                         type.ToString(), dmg, damageMin, damageMax, damageRandom, crticalDamage, crcDamage, real, damageRandom - dmg));
+		                         type.ToString(), dmg, damageMin, damageMax, damageRandom, criticalHit, crcDamage, real, damageRandom - dmg));
 	}
 	
 	private float CalculateGemArmor(PlayerSpell playerSpell)
