@@ -352,10 +352,10 @@ public class BattleSelectUI : MonoBehaviour
 			ui.amountText = goldGain.ToString();
 			break;
 		case MapItem.Type.Crystal:
-			int crytstalGain = Mathf.FloorToInt(item.amount);
-			m_PlayerMgr.localPlayer.crystal += crytstalGain;
+			int crystalGain = Mathf.FloorToInt(item.amount);
+			m_PlayerMgr.localPlayer.crystal += crystalGain;
 			ui.type = TreasureType.Crystal;
-			ui.amountText = crytstalGain.ToString();
+			ui.amountText = crystalGain.ToString();
 			break;
 		case MapItem.Type.Health:
 			// Health and damage amounts are fractions of total health, e.g. 0.2 of 500 gives 100.

@@ -29,7 +29,7 @@ public class CreatePlayerUI : MonoBehaviour
 
     private void OnCreatePlayer(IUIObject uo)
     {
-        GemDatabase gem = GO.Get<GemDatabase>();
+        GemDatabase gemDb = GO.Get<GemDatabase>();
 
         // The initial pet is added before the player record that names it as currentPet is
         // created.
@@ -66,11 +66,11 @@ public class CreatePlayerUI : MonoBehaviour
 
         // Starting gems are four of id 2 and one of id 7. They are added after CreateLocalPlayer
         // because they go onto localPlayer.
-        pm.localPlayer.AddGem(gem.GetById(2));
-        pm.localPlayer.AddGem(gem.GetById(2));
-        pm.localPlayer.AddGem(gem.GetById(2));
-        pm.localPlayer.AddGem(gem.GetById(2));
-        pm.localPlayer.AddGem(gem.GetById(7));
+        pm.localPlayer.AddGem(gemDb.GetById(2));
+        pm.localPlayer.AddGem(gemDb.GetById(2));
+        pm.localPlayer.AddGem(gemDb.GetById(2));
+        pm.localPlayer.AddGem(gemDb.GetById(2));
+        pm.localPlayer.AddGem(gemDb.GetById(7));
 
         // The save happens before the scene load so the new player persists.
         pm.SavePlayerData();

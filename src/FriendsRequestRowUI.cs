@@ -22,11 +22,11 @@ public class FriendsRequestRowUI : MonoBehaviour
 			nameLabel.text = info.nickName;
 			levelLabel.Text = System.Convert.ToString(info.level);
 
-			ItemDatabase item = GO.Get<ItemDatabase>();
+			ItemDatabase itemDb = GO.Get<ItemDatabase>();
 			List<Item> items = new List<Item>();
 			foreach (int id in info.portrait)
 			{
-				Item rawItem = item.GetById(id);
+				Item rawItem = itemDb.GetById(id);
 				if (rawItem != null)
 				{
 					items.Add(rawItem);

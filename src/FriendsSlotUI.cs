@@ -60,11 +60,11 @@ public class FriendsSlotUI : MonoBehaviour
 	{
 		if (info != null)
 		{
-			ItemDatabase item = GO.Get<ItemDatabase>();
+			ItemDatabase itemDb = GO.Get<ItemDatabase>();
 			System.Collections.Generic.List<Item> items = new System.Collections.Generic.List<Item>();
             foreach (int id in info.portrait)
             {
-                Item rawItem = item.GetById(id);
+                Item rawItem = itemDb.GetById(id);
                 if (rawItem != null)
                 {
                     items.Add(rawItem);

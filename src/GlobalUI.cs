@@ -41,15 +41,15 @@ public class GlobalUI : MonoBehaviour
     public void ShowMsgBox(string msgText, string okText = "LOC_MSG_OK", MessageBoxCallback cb = null)
     {
         GameObject obj = Instantiate(commonMsgBox) as GameObject;
-        CommonMsgBox assembly = obj.GetComponent<CommonMsgBox>();
-        assembly.Show(msgText, okText, cb);
+        CommonMsgBox msgBox = obj.GetComponent<CommonMsgBox>();
+        msgBox.Show(msgText, okText, cb);
     }
 
     public void ShowMsgBox2(string msgTxt, string btn1Txt, string btn2Txt, MessageBoxCallback2 cb)
     {
         GameObject obj = Instantiate(commonMsgBox2) as GameObject;
-        CommonMsgBox2 assembly = obj.GetComponent<CommonMsgBox2>();
-        assembly.Show(msgTxt, btn1Txt, btn2Txt, cb);
+        CommonMsgBox2 msgBox = obj.GetComponent<CommonMsgBox2>();
+        msgBox.Show(msgTxt, btn1Txt, btn2Txt, cb);
     }
 
     /// <summary>
@@ -59,8 +59,8 @@ public class GlobalUI : MonoBehaviour
     public void ShowHelpMsgBox(string msgTxt)
     {
         GameObject obj = Instantiate(helpMsgBox) as GameObject;
-        CommonMsgBox assembly = obj.GetComponent<CommonMsgBox>();
-        assembly.messageLabel.SetKey(msgTxt);
+        CommonMsgBox msgBox = obj.GetComponent<CommonMsgBox>();
+        msgBox.messageLabel.SetKey(msgTxt);
     }
 
     /// <summary>
@@ -69,36 +69,36 @@ public class GlobalUI : MonoBehaviour
     public void ShowMsgBoxWithoutClose(string msgText, string okText = "LOC_MSG_OK", MessageBoxCallback cb = null, bool destroyWhenClose = false)
     {
         GameObject obj = Instantiate(commonMsgBoxWithoutClose) as GameObject;
-        CommonMsgBoxWithoutClose assembly = obj.GetComponent<CommonMsgBoxWithoutClose>();
-        assembly.destroyWhenClose = destroyWhenClose;
-        assembly.Show(msgText, okText, cb);
+        CommonMsgBoxWithoutClose msgBox = obj.GetComponent<CommonMsgBoxWithoutClose>();
+        msgBox.destroyWhenClose = destroyWhenClose;
+        msgBox.Show(msgText, okText, cb);
     }
 
     public void ShowPurchaseConfirmMsgBox(Item.Currency cur, int count, string msgText, string okText = "LOC_MSG_OK", MessageBoxCallback cb = null)
     {
         GameObject obj = Instantiate(purchaseConfirmMsgBox) as GameObject;
-        PurchaseConfirmMsgBox assembly = obj.GetComponent<PurchaseConfirmMsgBox>();
-        assembly.currency = cur;
-        assembly.count = count;
-        assembly.Show(msgText, okText, cb);
+        PurchaseConfirmMsgBox msgBox = obj.GetComponent<PurchaseConfirmMsgBox>();
+        msgBox.currency = cur;
+        msgBox.count = count;
+        msgBox.Show(msgText, okText, cb);
     }
 
     public void ShowNotEnoughMsgBox(string type, int count, string msgText, string okText, MessageBoxCallback cb)
     {
         GameObject obj = Instantiate(notEnoughMsgBox) as GameObject;
-        NotEnoughMsgBox assembly = obj.GetComponent<NotEnoughMsgBox>();
-        assembly.iconType = type;
-        assembly.count = count;
-        assembly.Show(msgText, okText, cb);
+        NotEnoughMsgBox msgBox = obj.GetComponent<NotEnoughMsgBox>();
+        msgBox.iconType = type;
+        msgBox.count = count;
+        msgBox.Show(msgText, okText, cb);
     }
 
     public void ShowNotEnoughMsgBox2(string type, int count, string msgText, string btn1Txt, string btn2Txt, MessageBoxCallback2 cb)
     {
         GameObject obj = Instantiate(notEnoughMsgBox2) as GameObject;
-        NotEnoughMsgBox2 assembly = obj.GetComponent<NotEnoughMsgBox2>();
-        assembly.iconType = type;
-        assembly.count = count;
-        assembly.Show(msgText, btn1Txt, btn2Txt, cb);
+        NotEnoughMsgBox2 msgBox = obj.GetComponent<NotEnoughMsgBox2>();
+        msgBox.iconType = type;
+        msgBox.count = count;
+        msgBox.Show(msgText, btn1Txt, btn2Txt, cb);
     }
 
     /// <summary>
@@ -108,9 +108,9 @@ public class GlobalUI : MonoBehaviour
     public void ShowRewardMsgBox(string msgText, List<RewardItem> rewards, bool delayAnim, MessageBoxCallback cb = null)
     {
         GameObject obj = Instantiate(rewardMsgBox) as GameObject;
-        RewardMsgBox assembly = obj.GetComponent<RewardMsgBox>();
-        assembly.rewards = rewards;
-        assembly.Show(msgText, "LOC_MSG_OK", cb);
+        RewardMsgBox msgBox = obj.GetComponent<RewardMsgBox>();
+        msgBox.rewards = rewards;
+        msgBox.Show(msgText, "LOC_MSG_OK", cb);
         if (delayAnim)
         {
             Utility.FireTweenEvent(obj, "Move_In_Delay");

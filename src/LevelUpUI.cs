@@ -59,12 +59,11 @@ public class LevelUpUI : ModelUI
     /// </summary>
     void RewardPlayer()
     {
-        RewardItem item50 = new RewardItem(){ type = RewardItem.Type.Gold, count = 100 };
-        List<RewardItem> r = new List<RewardItem>();
-        r.Add(item50);
-        Rewards.RewardPlayer(r);
+        List<RewardItem> rewards = new List<RewardItem>();
+        rewards.Add(new RewardItem(){ type = RewardItem.Type.Gold, count = 100 });
+        Rewards.RewardPlayer(rewards);
 
-        GO.Get<GlobalUI>().ShowRewardMsgBox("LOC_MSG_SHARE_SUCCESSFULLY", r, false, delegate(bool ok) {
+        GO.Get<GlobalUI>().ShowRewardMsgBox("LOC_MSG_SHARE_SUCCESSFULLY", rewards, false, delegate(bool ok) {
             if (callback != null)
             {
                 callback(false);

@@ -38,11 +38,11 @@ public class MiniGame
 	public static bool ShouldGameRespawn(string mc,int gameId)
 	{
 		if(m_GameArchive != null && m_GameArchive.data != null){
-			List<MiniGameData> dataL = m_GameArchive.data.FindAll((MiniGameData i)=>{
+			List<MiniGameData> matches = m_GameArchive.data.FindAll((MiniGameData i)=>{
 				return i.homeOwnerMagicCode == mc && i.gameId == gameId;
 			});
-			if(dataL.Count > 0){
-				MiniGameData gameData = dataL[0];
+			if(matches.Count > 0){
+				MiniGameData gameData = matches[0];
 				
 				DateTime startTime = Utility.ToDateTime(gameData.lastSpawnTime);
 				TimeSpan ts = Utility.GetCurrentTime().Subtract(startTime);
@@ -70,18 +70,18 @@ public class MiniGame
 			m_GameArchive.data = new List<MiniGameData>();
 		}
 		
-		List<MiniGameData> tmp = m_GameArchive.data.FindAll((MiniGameData i)=>{
+		List<MiniGameData> matches = m_GameArchive.data.FindAll((MiniGameData i)=>{
 			return i.homeOwnerMagicCode == magicCode && i.gameId == gameId;
 		});
 		MiniGameData gameData = null;
-		if(tmp.Count == 0){
+		if(matches.Count == 0){
 			gameData = new MiniGameData(){
 				homeOwnerMagicCode = magicCode,
 				gameId = gameId
 			};
 			m_GameArchive.data.Add(gameData);
 		} else {
-			gameData = tmp[0];
+			gameData = matches[0];
 		}
 		gameData.lastSpawnTime = Utility.GetCurrentFileTime();
 		

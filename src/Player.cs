@@ -515,16 +515,16 @@ public class Player : Creature
     /// </summary>
     public bool HasBattleBoostItem(SpecialItem.Type type)
     {
-        List<IntValuePair> items = battleBoostItems.FindAll(i => i.first == (int)type);
-        return items.Count > 0 && items[0].second > 0;
+        List<IntValuePair> boosts = battleBoostItems.FindAll(i => i.first == (int)type);
+        return boosts.Count > 0 && boosts[0].second > 0;
     }
 
     public void AddBattleBoostItem(SpecialItem.Type type, int count = 1)
     {
-        List<IntValuePair> items = battleBoostItems.FindAll(i => i.first == (int)type);
-        if (items.Count > 0)
+        List<IntValuePair> boosts = battleBoostItems.FindAll(i => i.first == (int)type);
+        if (boosts.Count > 0)
         {
-            items[0].second += count;
+            boosts[0].second += count;
         }
         else
         {
@@ -536,10 +536,10 @@ public class Player : Creature
 
     public void UseBattleBoostItem(SpecialItem.Type type)
     {
-        List<IntValuePair> items = battleBoostItems.FindAll(i => i.first == (int)type);
-        if (items.Count > 0 && items[0].second > 0)
+        List<IntValuePair> boosts = battleBoostItems.FindAll(i => i.first == (int)type);
+        if (boosts.Count > 0 && boosts[0].second > 0)
         {
-            items[0].second--;
+            boosts[0].second--;
         }
     }
 
@@ -606,10 +606,10 @@ public class Player : Creature
         Logger.Log(type.ToString() + ":" + nickName + "(" + magicCode + ")");
 
         string battleBoost = string.Empty;
-        foreach(IntValuePair item in battleBoostItems)
+        foreach(IntValuePair boost in battleBoostItems)
         {
-            SpecialItem.Type type = (SpecialItem.Type)item.first;
-            battleBoost += type.ToString() + ":" + item.second + "  ";
+            SpecialItem.Type boostType = (SpecialItem.Type)boost.first;
+            battleBoost += boostType.ToString() + ":" + boost.second + "  ";
         }
 
         Logger.Log("Battle boost:" + battleBoost);

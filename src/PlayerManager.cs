@@ -109,16 +109,16 @@ public class PlayerManager : MonoBehaviour
 			// intervals used.
 			var time_diff = (Utility.GetCurrentTime() - Utility.ToDateTime(PersonalInfoMgr.lastRegenEnergyTime));
 			var total_seconds = Mathf.FloorToInt((float)time_diff.TotalSeconds);
-			var energy_minutes = total_seconds / kEnergyRegenInterval;
-			if (energy_minutes > 0)
+			var regenRounds = total_seconds / kEnergyRegenInterval;
+			if (regenRounds > 0)
 			{
-				localPlayer.SetEnergy(Mathf.Min(localPlayer.energy + energy_minutes, kMaxEnergy));
+				localPlayer.SetEnergy(Mathf.Min(localPlayer.energy + regenRounds, kMaxEnergy));
 				PersonalInfoMgr.lastRegenEnergyTime = Utility.GetCurrentFileTime();
 
 				SavePlayerData();
 				GameEventMgr.Fire(GameEventType.GUI_PLAYER_INFO_UPDATE);
 
-				Logger.Log("Regen Energy: " + energy_minutes);
+				Logger.Log("Regen Energy: " + regenRounds);
 			}
 		}
 	}

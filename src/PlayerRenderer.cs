@@ -223,29 +223,29 @@ public class PlayerRenderer : MonoBehaviour
         }
     }
 
-    private void SetMaterialBySlot(Item.Slot slot, Material image)
+    private void SetMaterialBySlot(Item.Slot slot, Material material)
     {
         switch (slot)
         {
             case Item.Slot.Coat:
-                m_CurrentMaterials[(int)MaterialIndex.Cloth     ] = image;
-                m_CurrentMaterials[(int)MaterialIndex.RobeFront ] = image;
+                m_CurrentMaterials[(int)MaterialIndex.Cloth     ] = material;
+                m_CurrentMaterials[(int)MaterialIndex.RobeFront ] = material;
                 break;
             case Item.Slot.Face:
-                m_CurrentMaterials[(int)MaterialIndex.Face      ] = image;
+                m_CurrentMaterials[(int)MaterialIndex.Face      ] = material;
                 break;
             case Item.Slot.Hair:
-                m_CurrentMaterials[(int)MaterialIndex.Hair      ] = image;
+                m_CurrentMaterials[(int)MaterialIndex.Hair      ] = material;
                 break;
             case Item.Slot.Hat:
-                m_CurrentMaterials[(int)MaterialIndex.Hat       ] = image;
+                m_CurrentMaterials[(int)MaterialIndex.Hat       ] = material;
                 break;
             case Item.Slot.Pants:
-                m_CurrentMaterials[(int)MaterialIndex.Pants     ] = image;
+                m_CurrentMaterials[(int)MaterialIndex.Pants     ] = material;
                 break;
             case Item.Slot.Wand:
-                m_CurrentMaterials[(int)MaterialIndex.Wand ] = image;
-                m_CurrentMaterials[(int)MaterialIndex.Staff] = image;
+                m_CurrentMaterials[(int)MaterialIndex.Wand ] = material;
+                m_CurrentMaterials[(int)MaterialIndex.Staff] = material;
                 break;
             default:
                 break;
