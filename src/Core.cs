@@ -57,7 +57,7 @@ public class WizardPoint
 		if (player.wizardPoint >= opponent.wizardPoint) {
 			return kWinLowWPPlayerReward;
 		} else {
-			return kWinLowWPPlayerReward + (int)Mathf.Round (Mathf.Sqrt ((float)(opponent.wizardPoint - player.wizardPoint)));
+			return kWinLowWPPlayerReward + (int)Mathf.Round (Mathf.Sqrt (opponent.wizardPoint - player.wizardPoint));
 		}
 	}
 }

@@ -290,8 +290,7 @@ public class PlayerManager : MonoBehaviour
 
 	public MonsterBehaviour CreatePet(int id, int level, int boostLevel)
 	{
-		MonsterBehaviour monster_object = CreateMonster(id, level, true, boostLevel);
-		return monster_object;
+		return CreateMonster(id, level, true, boostLevel);
 	}
 
 	public bool playerRegistered

@@ -68,7 +68,7 @@ public class PlayerNetwork : MonoBehaviour
     private static string PrepareMessage(MObject msg)
     {
         msg.PutString("version", GameInfo.kClientVersion.ToString());
-        msg.PutString("app_id", GameInfo.kAppId.ToString());
+        msg.PutString("app_id", GameInfo.kAppId);
 
         return Json.Serialize(msg.GetData());
     }
@@ -406,7 +406,7 @@ public class PlayerNetwork : MonoBehaviour
     {
         MObject obj = new MObject();
         
-        obj.PutString("action", string.Empty);
+        obj.PutString("action", kArenaContestInfoAction);
         obj.PutString("mc", mc);
         obj.PutInt("level", level);
 
@@ -449,7 +449,7 @@ public class PlayerNetwork : MonoBehaviour
     {
         MObject obj = new MObject();
         
-        obj.PutString("action", string.Empty);
+        obj.PutString("action", kArenaContestReportAction);
         obj.PutString("mc", mc);
         obj.PutInt("level", level);
         obj.PutString("arena_holder_mc", holder_mc);
@@ -555,10 +555,9 @@ public class PlayerNetwork : MonoBehaviour
                     {
                         item.gems.Add(Convert.ToInt32(gem));                        
                     }
-                    catch (System.FormatException e)
+                    catch (System.FormatException)
                     {
                         //skip a gem that can't be converted
-                        e.ToString();
                     }
                 }          
             }

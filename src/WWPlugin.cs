@@ -12,7 +12,7 @@ public class WWPlugin {
     
     public static string systemModel {get{return "Unity Editor";}}
     public static string systemName {get{return Application.platform.ToString();}}
-    public static string systemVersion {get{return Application.unityVersion.ToString();}}
+    public static string systemVersion {get{return Application.unityVersion;}}
     
     public static void AppDidFinishLaunching(string goName, string methodName){}
     public static void AppWillResignActive(string goName, string methodName){}
