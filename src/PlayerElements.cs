@@ -237,7 +237,7 @@ public class PlayerElements : MonoBehaviour
 	/// <summary>
 	/// Removes every element of this spell from the row. The bonus is the chain bonus for the
 	/// longest adjacent run plus the combo bonus for the total count, both capped at the last table
-	/// entry. For example, 3 elements with 2 adjacent give 0.2 + 0.1 = 0.3.
+	/// entry. For example, 3 elements with 2 adjacent give 0.2 + 0.2 = 0.4.
 	/// </summary>
 	public ConsumeResult ConsumeElement(Spell spell)
 	{

@@ -183,8 +183,7 @@ public class PlayerManager : MonoBehaviour
 
 		// setup pet
 		player.pet = CreatePet(data.currentPet, player.level, data.petBoostLevel);
-		// Runs after the items, spells and pet are set, presumably because attributes derive from
-		// them.
+		// Runs after the items, spells and pet are set, because attributes derive from them.
 		player.InitializeAttributes();
 
 		player.gold = data.gold;
