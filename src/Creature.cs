@@ -431,7 +431,7 @@ public class Creature : MonoBehaviour
 	////////////////////////////////////
 	public bool TakeTurnEffect(TurnEffect effect)
 	{
-		// find effects by type
+		// find effects of this spell and type
 		// update effect
 		int count = m_TurnEffects.RemoveAll(e => { return e.playerSpell.spell.id == effect.playerSpell.spell.id && e.type == effect.type; });
 
